@@ -10,13 +10,13 @@ public class PoweredUpTut : MonoBehaviour
     {
         // A coin box is checked first; the basic box is only tried when there is no coin box,
         // while the SamuraiKiller check runs either way.
-        if (collision.gameObject.GetComponent<CoinBoxTut>())
+        if (collision.gameObject.GetComponent<CoinBox>())
         {
-            collision.gameObject.GetComponent<CoinBoxTut>().Destruct();
+            collision.gameObject.GetComponent<CoinBox>().Destruct();
         }
-        else if (collision.gameObject.GetComponent<BasicBoxTut>())
+        else if (collision.gameObject.GetComponent<BasicBox>())
         {
-            collision.gameObject.GetComponent<BasicBoxTut>().Destruct();
+            collision.gameObject.GetComponent<BasicBox>().Destruct();
             
         }
         if (collision.gameObject.GetComponent<SamuraiKiller>())

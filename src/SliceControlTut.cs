@@ -20,13 +20,13 @@ public class SliceControlTut : MonoBehaviour
     {
         // Same box priority as PoweredUpTut: a coin box first, else a basic box, and SamuraiKiller
         // is always checked.
-        if(collision.gameObject.GetComponent<CoinBoxTut>())
+        if(collision.gameObject.GetComponent<CoinBox>())
         {
-            collision.gameObject.GetComponent<CoinBoxTut>().Destruct();
+            collision.gameObject.GetComponent<CoinBox>().Destruct();
         }
-        else if(collision.gameObject.GetComponent<BasicBoxTut>())
+        else if(collision.gameObject.GetComponent<BasicBox>())
         {
-            collision.gameObject.GetComponent<BasicBoxTut>().Destruct();
+            collision.gameObject.GetComponent<BasicBox>().Destruct();
         }
         if (collision.gameObject.GetComponent<SamuraiKiller>())
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 //Logika korisnictog interfejsa levela
 public class UIController : MonoBehaviour
