@@ -115,9 +115,9 @@ public class GameManager : MonoBehaviour
         {
             nextLvlBtn.SetActive(false);
         }
-        // Shows the button when Passed holds more than 1 at index build index + 1, even after a
-        // run with no medal.
-        int nextPassedIndex = SceneManager.GetActiveScene().buildIndex + 1;
+        // Shows the button when the next level's entry, Passed[build index], holds more than 1,
+        // even after a run with no medal.
+        int nextPassedIndex = SceneManager.GetActiveScene().buildIndex;
         if(nextPassedIndex < XMLManager.ins.le.Passed.Count && XMLManager.ins.le.Passed[nextPassedIndex] > 1)
         {
             nextLvlBtn.SetActive(true);
