@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position;
     }
 
     public static class Input
