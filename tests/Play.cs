@@ -17,7 +17,14 @@ static class Play
     {
         Engine.Reset();
         global::Input.overRideNeeded = false;
-        dir = sameFolder ? dir : Directory.CreateTempSubdirectory().FullName;
+        if (!sameFolder)
+        {
+            if (dir != null)
+            {
+                Directory.Delete(dir, true);
+            }
+            dir = Directory.CreateTempSubdirectory().FullName;
+        }
         Application.persistentDataPath = dir;
         if (passed != null)
         {
