@@ -14,8 +14,7 @@ namespace UnityEngine
 
     public enum DeviceOrientation
     {
-        Unknown,
-        Portrait
+        Unknown
     }
 
     public struct Touch
@@ -31,7 +30,7 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled = true;
         public static Vector3 mousePosition { get; private set; }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
+        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }

@@ -67,10 +67,6 @@ namespace UnityEngine
                 clone.id = ++nextId;
                 clone.gameObject = copy;
                 clone.awoken = clone.started = false;
-                if (clone is Animator a)
-                {
-                    a.parameters = new Dictionary<string, object>(a.parameters);
-                }
                 copy.components.Add(clone);
             }
             foreach (Transform child in original.transform.children.ToList())
@@ -94,7 +90,6 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {
@@ -171,7 +166,7 @@ namespace UnityEngine
         internal bool awoken, started;
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 

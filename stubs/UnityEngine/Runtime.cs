@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        internal Dictionary<string, object> parameters = new Dictionary<string, object>();
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         /// <summary>Host side: the clips' animation events, trigger name to methods; "" plays on each activation.</summary>
         public Dictionary<string, string[]> events = new Dictionary<string, string[]>();
