@@ -121,8 +121,8 @@ public class JobTests
             Engine.Frame();
         }
         Assert.Equal(30, Play.Body.velocity.x);
-        Play.RunTo(44);
-        Play.Run("press LeftShift", "wait 5");
+        Play.RunTo(48.4f);
+        Play.Run("wait 2", "press LeftShift", "wait 5");
         Assert.Null(Play.Find("CoinBox"));
         Assert.NotNull(Play.Find("WoodBreak(Clone)"));
         Play.RunTo(68.9f);

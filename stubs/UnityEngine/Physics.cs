@@ -109,15 +109,63 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Engine.Step;
-            foreach (Rigidbody2D rb in Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null))
+            Rigidbody2D[] bodies = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToArray();
+            foreach (Rigidbody2D rb in bodies)
             {
                 rb.velocity = rb.velocity + gravity * (rb.gravityScale * dt) + rb.force / rb.mass * dt + rb.impulse / rb.mass;
                 rb.force = rb.impulse = Vector2.zero;
-                rb.transform.position += new Vector3(rb.velocity.x * dt, rb.velocity.y * dt, 0);
             }
             Collider2D[] all = Colliders();
             Dictionary<Collider2D, Rigidbody2D> body = all.ToDictionary(c => c, c => c.Body);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
+            // Moved in pieces of at most a quarter unit, so that a body stops at what it meets
+            // and a trigger it only passes through still counts.
+            float farthest = bodies.Select(rb => Math.Max(Math.Abs(rb.velocity.x), Math.Abs(rb.velocity.y)) * dt).DefaultIfEmpty(0).Max();
+            int pieces = Math.Max(1, (int)Math.Ceiling(farthest / 0.25f));
+            for (int i = 0; i < pieces; i++)
+            {
+                foreach (Rigidbody2D rb in bodies)
+                {
+                    rb.transform.position += new Vector3(rb.velocity.x * dt / pieces, rb.velocity.y * dt / pieces, 0);
+                }
+                Resolve(all, body, now);
+                foreach (var (a, b) in all.SelectMany(a => all.Where(b => a.id < b.id).Select(b => (a, b))))
+                {
+                    bool sameBody = body[a] != null && body[a] == body[b];
+                    if (sameBody || !(a.isTrigger || b.isTrigger) || (body[a] == null && body[b] == null) || !Overlap(a, b, out _, out _))
+                    {
+                        continue;
+                    }
+                    if (now.Add((a, b)) && !contacts.Contains((a, b)))
+                    {
+                        entered.Add((a, b));
+                    }
+                }
+            }
+            foreach (var (a, b) in entered)
+            {
+                Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
+                Engine.Send(b.gameObject, "OnTriggerEnter2D", a);
+            }
+            foreach (var (a, b) in contacts.Where(p => !now.Contains(p) && !p.Item1.isTrigger && !p.Item2.isTrigger && !p.Item1.destroyed && !p.Item2.destroyed).ToList())
+            {
+                Engine.Send(a.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = b.gameObject });
+                Engine.Send(b.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = a.gameObject });
+            }
+            contacts = now;
+            foreach (ParticleSystem ps in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ParticleSystem>()).Where(p => p.isPlaying && !p.destroyed).ToList())
+            {
+                foreach (GameObject hit in all.Where(c => c.gameObject != ps.gameObject && c.Distance(ps.transform.position) <= ps.reach).Select(c => c.gameObject).Distinct().ToList())
+                {
+                    Engine.Send(ps.gameObject, "OnParticleCollision", hit);
+                }
+            }
+        }
+
+        /// <summary>Pushes each body's solid colliders out of the solids they overlap.</summary>
+        static void Resolve(Collider2D[] all, Dictionary<Collider2D, Rigidbody2D> body, HashSet<(Collider2D, Collider2D)> now)
+        {
             foreach (Collider2D a in all.Where(c => !c.isTrigger && body[c] != null))
             {
                 foreach (Collider2D b in all.Where(c => !c.isTrigger && body[c] != body[a]))
@@ -139,33 +187,6 @@ namespace UnityEngine
                             rb.velocity.y = rb.velocity.y * side < 0 ? 0 : rb.velocity.y;
                         }
                     }
-                }
-            }
-            foreach (var (a, b) in all.SelectMany(a => all.Where(b => a.id < b.id).Select(b => (a, b))))
-            {
-                bool sameBody = body[a] != null && body[a] == body[b];
-                if (sameBody || !(a.isTrigger || b.isTrigger) || (body[a] == null && body[b] == null) || !Overlap(a, b, out _, out _))
-                {
-                    continue;
-                }
-                now.Add((a, b));
-                if (!contacts.Contains((a, b)))
-                {
-                    Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
-                    Engine.Send(b.gameObject, "OnTriggerEnter2D", a);
-                }
-            }
-            foreach (var (a, b) in contacts.Where(p => !now.Contains(p) && !p.Item1.isTrigger && !p.Item2.isTrigger && !p.Item1.destroyed && !p.Item2.destroyed).ToList())
-            {
-                Engine.Send(a.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = b.gameObject });
-                Engine.Send(b.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = a.gameObject });
-            }
-            contacts = now;
-            foreach (ParticleSystem ps in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ParticleSystem>()).Where(p => p.isPlaying && !p.destroyed).ToList())
-            {
-                foreach (GameObject hit in all.Where(c => c.gameObject != ps.gameObject && c.Distance(ps.transform.position) <= ps.reach).Select(c => c.gameObject).Distinct().ToList())
-                {
-                    Engine.Send(ps.gameObject, "OnParticleCollision", hit);
                 }
             }
         }
