@@ -223,10 +223,10 @@ public static class Scenes
         }
         GameObject basicBox = Make("BasicBox", null, 30, 1);
         Box(basicBox, 2, 2);
-        basicBox.AddComponent<BasicBox>().woodBreakPrefab = woodBreak;
+        (tutorial ? basicBox.AddComponent<BasicBoxTut>() : basicBox.AddComponent<BasicBox>()).woodBreakPrefab = woodBreak;
         GameObject coinBox = Make("CoinBox", null, 50, 1);
         Box(coinBox, 2, 2);
-        coinBox.AddComponent<CoinBox>().woodBreakPrefab = woodBreak;
+        (tutorial ? coinBox.AddComponent<CoinBoxTut>() : coinBox.AddComponent<CoinBox>()).woodBreakPrefab = woodBreak;
         GameObject samurai = Make("SamuraiKiller", null, 70, 1);
         Box(samurai, 1, 2);
         samurai.AddComponent<SamuraiKiller>();

@@ -97,6 +97,27 @@ public class RuleTests
     }
 
     [Fact]
+    public void TutorialPlayerLeavingABoxGetsTheTutorialsFullSpeed()
+    {
+        Play.Level(1);
+        PlayerControllerTutorial player = Play.Find("Player").GetComponent<PlayerControllerTutorial>();
+        player.canJump = true;
+        player.maxSpeed = 25;
+        foreach (float box in new[] { 30f, 50f })
+        {
+            player.transform.position = new Vector3(box - 3, 1, 0);
+            Play.Run("wait 10", "click Jump");
+            for (int i = 0; i < 50 && Play.At("Player").y < 3.05f; i++)
+            {
+                Engine.Frame();
+            }
+            Assert.Equal(25, Play.Body.velocity.x);
+            Play.Run("wait 30");
+        }
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("[error]"));
+    }
+
+    [Fact]
     public void SecondTapPowerJumpsOnlyWithinTheTapWindow()
     {
         Play.Level(2);
