@@ -260,6 +260,8 @@ public class JobTests
         Assert.True(ZenvirixCMS.cmsReady && ZenvirixCMS.bannerReady);
         Assert.Equal("p7", ZenvirixCMS.Instance.placementId);
         Assert.True(Play.Said("Reward finnished Nagrade : 10"));
+        Play.Run("send ZenvirixCMS RewardFinished");
+        Assert.True(Play.Said("Reward finnished "));
         string[] calls = { "getNativeId()", "showBanner(top)", "hideBanner()", "getValue(shop, coins)", "getCurrentTimeFromServer()", "ShareToAll(all, )", "isActionLoaded(reward)", "pauseForNativeAd()" };
         Assert.All(calls, c => Assert.Contains("[android] " + c, Engine.Log));
         Play.Run("send ZenvirixCMS InitializeLoading Level2 Next true", "wait 1", "send ZenvirixCMS ShowAdInLoading", "wait 1");

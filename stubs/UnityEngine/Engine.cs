@@ -157,9 +157,9 @@ namespace UnityEngine
                 {
                     foreach (MethodInfo m in t.GetMethods(Any).Where(m => m.Name == method))
                     {
-                        // Android sends one string: words past a single parameter belong to it.
+                        // Android sends one string, maybe empty: all the words, or none, belong to a single parameter.
                         int count = m.GetParameters().Length;
-                        string[] words = count == 1 && args.Length > 1 ? new[] { string.Join(" ", args) } : args;
+                        string[] words = count == 1 && args.Length != 1 ? new[] { string.Join(" ", args) } : args;
                         object[] values;
                         try
                         {
