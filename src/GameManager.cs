@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
     public void SpawnCoins(Vector3 position)
     {
         // The coin effect appears up and right of the box, at z -3.
-        Instantiate(coinPrefab, position + new Vector3(0.5f, 0.5f, -3), new Quaternion(15, 20, 45, 1f));
+        Instantiate(coinPrefab, position + new Vector3(0.5f, 0.5f, -3), Quaternion.Euler(15, 20, 45));
     }
 
     public void FinishedLevel()

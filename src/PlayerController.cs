@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour
             isTouchingCeiling = false;
         }
 
-        if (lastPos.y - transform.position.y > 0.2f && !anim.GetBool("Falling"))
+        if (lastPos.y - transform.position.y > 0.2f)
         {
             anim.SetBool("Falling", true);
         }
@@ -248,6 +248,8 @@ public class PlayerController : MonoBehaviour
     
     public IEnumerator DblJump()
 	{
+        // Cleared at once, so a second tap in the delay starts no second flip.
+        doubleJump = false;
         // The delay lets a dive in this window cancel the flip.
         yield return new WaitForSeconds(0.1f);
         if (!diving)
@@ -257,7 +259,6 @@ public class PlayerController : MonoBehaviour
             // Zeroing vertical speed keeps double jump height independent of current fall speed.
             rb.velocity = new Vector2(rb.velocity.x, 0);
             rb.AddForce((Vector2.up * jumpForce));
-            doubleJump = false;
             dontPowerJump = false;
         }
     }

@@ -107,7 +107,7 @@ public class PlayerControllerTutorial : MonoBehaviour
             isTouchingCeiling = false;
         }
         //Setanje animacije pada
-        if (lastPos.y - transform.position.y > 0.2f && !anim.GetBool("Falling"))
+        if (lastPos.y - transform.position.y > 0.2f)
         {
             anim.SetBool("Falling", true);
         }
@@ -269,6 +269,8 @@ public class PlayerControllerTutorial : MonoBehaviour
     /// </summary>
     public IEnumerator DblJump()
     {
+        // Cleared at once, so a second tap in the delay starts no second flip.
+        doubleJump = false;
         yield return new WaitForSeconds(0.1f);
         if (!diving)
         {
@@ -278,7 +280,6 @@ public class PlayerControllerTutorial : MonoBehaviour
             // player was rising or falling.
             rb.velocity = new Vector2(rb.velocity.x, 0);
             rb.AddForce(Vector2.up * jumpForce);
-            doubleJump = false;
             dontPowerJump = false;
         }
     }

@@ -59,11 +59,21 @@ public class XMLManager : MonoBehaviour
     {
         CitanjeGotovo = false;
         XmlSerializer xsLevel = new XmlSerializer(typeof(GameProgress));
-        // A missing or malformed file throws, so CitanjeGotovo stays false and the stream is not
-        // closed.
+        // A missing file throws; a malformed one keeps le as it was. Either way CitanjeGotovo stays
+        // false.
         FileStream fsLevel = new FileStream(Application.persistentDataPath + "/GameProgress.xml", FileMode.Open);
-        le = (GameProgress)xsLevel.Deserialize(fsLevel);
-        fsLevel.Close();
+        try
+        {
+            le = (GameProgress)xsLevel.Deserialize(fsLevel);
+        }
+        catch (InvalidOperationException)
+        {
+            return;
+        }
+        finally
+        {
+            fsLevel.Close();
+        }
         Debug.Log("Uspesno loadovanje levela");
         CitanjeGotovo = true;
     }

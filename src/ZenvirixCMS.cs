@@ -51,11 +51,17 @@ public class ZenvirixCMS : MonoBehaviour
     //keep instance alive between scenes
     private void Awake()
     {
+        // A copy in a later scene gives way to the one kept alive, before it takes the same name.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+
         // Renaming to the class name gives the host a fixed object name to send callbacks to.
         name = GetType().Name;
 
-        // When kept across scenes, a second copy in a later scene is not destroyed and can take
-        // the same name.
         if (transferObjectsBetweenScenes)
             DontDestroyOnLoad(gameObject);
 
@@ -189,6 +195,7 @@ public class ZenvirixCMS : MonoBehaviour
 
             case "Unavailable":
                 statusText = "Banner unavailable!";
+                bannerReady = false;
                 break;
         }
 
@@ -289,8 +296,9 @@ public class ZenvirixCMS : MonoBehaviour
     {
         Logger("Pauzirano za native reklamu");
 
-        // Each outgoing call catches every exception and only logs it, so in the editor or on
-        // other platforms these calls just log an error.
+        // Each outgoing call catches every exception and logs it, so in the editor or on other
+        // platforms these calls just log an error; StartCMSAction also loads a scene waiting for
+        // an ad.
         try
         {
             using (AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
@@ -433,6 +441,8 @@ public class ZenvirixCMS : MonoBehaviour
         catch
         {
             Logger("Error Contacting Android!");
+            // No ad can start, so a scene waiting in loading for one is loaded now.
+            AdDidWait();
         }
 
     }

@@ -94,6 +94,11 @@ public class JobTests
         Play.Run("press Space", "wait 20", "press LeftControl", "press LeftShift", "wait 20");
         Assert.True(Play.Said("[sound] Slice") && Play.Said("[sound] Leap") && Play.Said("[sound] Dive") && Play.Said("[sound] Dash"));
         Assert.Equal(30, Play.Body.velocity.x);
+        Play.Run("wait 50", "press Space", "wait 24");
+        Animator anim = Play.Find("Player").GetComponent<Animator>();
+        Assert.True(anim.GetBool("Falling"));
+        Play.Run("wait 1");
+        Assert.True(anim.GetBool("Falling"));
     }
 
     [Fact]
@@ -210,8 +215,12 @@ public class JobTests
         Play.Run("click TapAnywhere", "click Continue", "wait 5");
         Assert.True(player.canJump && player.movingEnabled);
         Assert.Null(Play.Find("DialogueBox"));
-        Play.Run("click Jump", "wait 2");
+        Play.Run("click Jump", "wait 10");
         Assert.True(Play.Said("[sound] Jump"));
+        Animator anim = Play.Find("Player").GetComponent<Animator>();
+        Assert.True(anim.GetBool("Falling"));
+        Play.Run("wait 1");
+        Assert.True(anim.GetBool("Falling"));
     }
 
     [Fact]
@@ -223,6 +232,10 @@ public class JobTests
         XMLManager.ins.SaveGameProgress();
         Play.Boot(sameFolder: true);
         Assert.Equal(new[] { 2 }, Play.Passed);
+        System.IO.File.WriteAllText(Application.persistentDataPath + "/GameProgress.xml", Play.Saved.Substring(0, 60));
+        Play.Boot(sameFolder: true);
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("[error]"));
+        Assert.Empty(Play.Passed);
     }
 
     [Fact]
@@ -269,5 +282,7 @@ public class JobTests
         Assert.True(Play.Said("[android] startAction(Next)"));
         Play.Run("send ZenvirixCMS AdDidWait", "wait 1");
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
+        Play.Run("send ZenvirixCMS InitializeLoading MainMenu Back false", "wait 1", "send ZenvirixCMS ShowAdInLoading", "wait 2");
+        Assert.Single(Engine.Roots, g => g.name == "ZenvirixCMS");
     }
 }
