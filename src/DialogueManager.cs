@@ -32,13 +32,13 @@ public class DialogueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// name is a move code: 1 jump, 2 double jump, 3 power jump, 4 dash, 5 slice, 6 dive. Other
+    /// code is a move code: 1 jump, 2 double jump, 3 power jump, 4 dash, 5 slice, 6 dive. Other
     /// values only re-enable movement. Any unread sentences are dropped.
     /// </summary>
-    public void StartDialogue(Dialogue dialogue, int name)
+    public void StartDialogue(Dialogue dialogue, int code)
     {
         Debug.Log("Starting conversation");
-        activator = name;
+        activator = code;
 
         sentences.Clear();
 
