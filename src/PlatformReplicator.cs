@@ -3,12 +3,12 @@ using UnityEngine.SceneManagement;
 
 public class PlatformReplicator : MonoBehaviour
 {
-    GameObject pla;
+    GameObject player;
 
     // Start is called before the first frame update
     void Start()
     {
-        pla = GameObject.FindGameObjectWithTag("Player");
+        player = GameObject.FindGameObjectWithTag("Player");
     }
 
     // Update is called once per frame
@@ -16,7 +16,7 @@ public class PlatformReplicator : MonoBehaviour
     {
         // Once the player is 20 units past the platform's extent (lossyScale.x * localScale.x),
         // the platform jumps forward by twice that. A Player-tagged object must exist at Start.
-        if(pla.transform.position.x>transform.position.x+transform.lossyScale.x*transform.localScale.x + 20)
+        if(player.transform.position.x>transform.position.x+transform.lossyScale.x*transform.localScale.x + 20)
         {
             // Forces z to 0.
             transform.position = new Vector3(transform.position.x + transform.lossyScale.x * transform.localScale.x * 2, transform.position.y, 0);
