@@ -117,8 +117,7 @@ public class GameManager : MonoBehaviour
         }
         // Shows the button when the next level's entry, Passed[build index], holds more than 1,
         // even after a run with no medal.
-        int nextPassedIndex = SceneManager.GetActiveScene().buildIndex;
-        if(nextPassedIndex < XMLManager.ins.le.Passed.Count && XMLManager.ins.le.Passed[nextPassedIndex] > 1)
+        if(currentLevelIndex < XMLManager.ins.le.Passed.Count && XMLManager.ins.le.Passed[currentLevelIndex] > 1)
         {
             nextLvlBtn.SetActive(true);
         }
