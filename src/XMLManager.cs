@@ -36,8 +36,8 @@ public class XMLManager : MonoBehaviour
         }
         else
         {
-            // With no file yet, the current le is written to make one; on a fresh object le is
-            // null.
+            // With no file yet, the current le, still empty on a fresh object, is written to make
+            // one.
             ins.SaveGameProgress();
         }
     }
